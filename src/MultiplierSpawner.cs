@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class MultiplierSpawner : MonoBehaviour {
+
+	public GameObject pointPrefab;
+	public bool canSpawn;
+
+	public float minSpawnTime;
+	public float maxSpawnTime;
+
+	public void SpawnMultiplier()
+	{
+		if (canSpawn) 
+		{
+			GameObject point = Instantiate (pointPrefab, transform.position, Quaternion.identity) as GameObject;
+			point.name = "multiplier";
+			// Reschedules itself at a random interval while canSpawn is true; ChangeDifficulty
+			// narrows that range as the score rises.
+			Invoke ("SpawnMultiplier", Random.Range (minSpawnTime, maxSpawnTime));
+		}
+	}
+
+}
