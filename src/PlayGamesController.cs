@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using GooglePlayGames;
 using UnityEngine.UI;
 
@@ -11,6 +12,7 @@ public class PlayGamesController : MonoBehaviour {
 
     public string leaderboard;
     public AdDisplay adDisplay;
+    public GameObject loginFailed;
 
 
     public string[] playGamesAchievements;
@@ -95,6 +97,14 @@ public class PlayGamesController : MonoBehaviour {
 
     }
 
+
+    IEnumerator LoginFailed()
+    {
+        // Shows the login-failed message for 2 seconds.
+        loginFailed.SetActive(true);
+        yield return new WaitForSeconds(2f);
+        loginFailed.SetActive(false);
+    }
 
     public void PostScore(float score)
     {
