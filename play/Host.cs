@@ -92,7 +92,9 @@ public static partial class Host
 	static void Contacts()
 	{
 		var solid = Object.FindObjectsOfType<BoxCollider2D>().Where(c => !c.isTrigger && c.enabled).ToList();
-		foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
+		var bodies = Object.FindObjectsOfType<Rigidbody2D>();
+		var pickups = Object.FindObjectsOfType<CircleCollider2D>();
+		foreach (var body in bodies)
 		{
 			var p = body.transform.position;
 			var floor = solid.Where(c => c.gameObject != body.gameObject && Math.Abs(c.transform.position.x - p.x) < c.size.x / 2 + 0.2f
@@ -103,7 +105,7 @@ public static partial class Host
 				// Falling: it picks up what it passes through and lands on the floor.
 				body.velocity.y += Physics2D.gravity.y * Time.deltaTime;
 				float y = Math.Max(p.y + body.velocity.y * Time.deltaTime, low);
-				foreach (var c in Object.FindObjectsOfType<CircleCollider2D>())
+				foreach (var c in pickups)
 				{
 					var q = c.transform.position;
 					if (c.enabled && Math.Abs(q.x - p.x) < c.radius && q.y < p.y + Half && q.y > y - Half)
@@ -135,7 +137,7 @@ public static partial class Host
 		}
 		foreach (var spawner in Object.FindObjectsOfType<GroundSpawner>())
 		{
-			var body = Object.FindObjectsOfType<Rigidbody2D>().FirstOrDefault(b => (b.CompareTag("active") || b.CompareTag("spawned"))
+			var body = bodies.FirstOrDefault(b => (b.CompareTag("active") || b.CompareTag("spawned"))
 				&& b.transform.position.x >= spawner.transform.position.x);
 			if (body != null) spawner.SendMessage("OnTriggerEnter2D", body.GetComponent<Collider2D>());
 		}

@@ -16,7 +16,6 @@ namespace UnityEngine.Advertisements
 	{
 		public static string gameId;
 		public static bool isShowing;
-		public static int shown;
 
 		public static void Initialize(string gameId, bool testMode) => Advertisement.gameId = gameId;
 		public static bool IsReady(string zone) => gameId != null;
@@ -24,7 +23,6 @@ namespace UnityEngine.Advertisements
 		/// <summary>Plays a stand-in ad to its end.</summary>
 		public static void Show(string zone, ShowOptions options)
 		{
-			shown++;
 			Debug.Log("ad shown");
 			options.resultCallback?.Invoke(ShowResult.Finished);
 		}
