@@ -12,8 +12,8 @@ public class MultiplierSpawner : MonoBehaviour {
 	{
 		if (canSpawn) 
 		{
-			GameObject point = Instantiate (pointPrefab, transform.position, Quaternion.identity) as GameObject;
-			point.name = "multiplier";
+			GameObject multiplier = Instantiate (pointPrefab, transform.position, Quaternion.identity) as GameObject;
+			multiplier.name = "multiplier";
 			// Reschedules itself at a random interval while canSpawn is true; ChangeDifficulty
 			// narrows that range as the score rises.
 			Invoke ("SpawnMultiplier", Random.Range (minSpawnTime, maxSpawnTime));

@@ -9,16 +9,16 @@ public class PointController : MonoBehaviour {
 	public Color[] colors;
 	public Color[] bgColors;
 
-	int c;
+	int colorIndex;
 	public Color color;
 
 	void Start()
 	{
 		gm = Camera.main.GetComponent<GameManager>();
-		// c picks the gem colour and its matching background colour, so bgColors needs at least as
-		// many entries as colors.
-		c = Random.Range (0, colors.Length);
-		color = colors [c];
+		// colorIndex picks the gem colour and its matching background colour, so bgColors needs at
+		// least as many entries as colors.
+		colorIndex = Random.Range (0, colors.Length);
+		color = colors [colorIndex];
 		GetComponent<SpriteRenderer> ().color = color;
 	}
 
@@ -32,7 +32,7 @@ public class PointController : MonoBehaviour {
 			expl.GetComponent<ParticleSystem> ().startColor = color;
 			Camera.main.GetComponent<GameManager> ().audioSource [0].PlayOneShot (pointSound);
 			gm.bgParticles.enableEmission = true;
-			gm.bgParticles.GetComponent<ParticleSystem> ().startColor = bgColors [c];
+			gm.bgParticles.GetComponent<ParticleSystem> ().startColor = bgColors [colorIndex];
 			gm.bgTime = 5f;
 			gm.StartCoroutine ("BgTimer");
 
